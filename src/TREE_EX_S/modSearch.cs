@@ -474,6 +474,29 @@ namespace Xam14H_S {
 			MakeBaseSQL();
 		}
 		
+		//********************************************************
+		//【Method  Name】MakeBaseSQL
+		//【Overview   】検索条件(pb_sSQLstringWhere)から検索用のSQL文全体を作る
+		//     MainIndex に FileIndex と BunruiIndex(分類1～8)を結合する
+		//
+		// 引　数（I/OType, ArgType, Description)
+		//
+		// 返り値：なし
+		//********************************************************
+		public static void MakeBaseSQL()
+		{
+			string sFrom = "(MainIndex INNER JOIN FileIndex ON MainIndex.FileID = FileIndex.FileID)" +
+			               " LEFT JOIN BunruiIndex ON MainIndex.Bunrui1 = BunruiIndex.BunruiCode";
+			//*** Jetの結合は括弧で囲む
+			for (int ii = 1; ii <= 7; ii++)
+			{
+				sFrom = "(" + sFrom + ") LEFT JOIN BunruiIndex AS BunruiIndex_" + ii +
+				        " ON MainIndex.Bunrui" + (ii + 1) + " = BunruiIndex_" + ii + ".BunruiCode";
+			}
+			pb_sSQLstring = "SELECT MainIndex.*, FileIndex.* FROM " + sFrom +
+			                " WHERE " + pb_sSQLstringWhere + " ORDER BY MainIndex.FileID";
+		}
+		
 		//************************************************************
 		//*** 工程４
 		//********************************************************

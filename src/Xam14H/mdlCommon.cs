@@ -147,5 +147,43 @@ namespace Xam14H_S
                 ProjectData.ClearProjectError();
             }
         }
+
+        //*** 書込み待ちのレジストリ値（キー, 値の名前, 値）
+        private static System.Collections.Generic.List<string[]> pv_lstRegValue = new System.Collections.Generic.List<string[]>();
+
+        //********************************************************
+        //【Method  Name】SetRegValueUAC
+        //【Overview   】レジストリへの書込み（HKEY_LOCAL_MACHINEはWindowsでは管理者権限が必要）
+        //     bClear=True → 書込み待ちの値をクリア
+        //     sName指定 → 書込み待ちの値に追加、sName="" → 書込み待ちの値をまとめて書き込む
+        //
+        // 引　数（I/OType, ArgType, Description)
+        // Input   , Boolean, クリアするかどうか
+        // Input   , Boolean, True:HKEY_LOCAL_MACHINE　False:HKEY_CURRENT_USER
+        // Input   , String, サブキー（科目のキーの下）
+        // Input   , String, 値の名前
+        // Input   , String, 値
+        //
+        // 返り値：Boolean 書込みに失敗したらFalse
+        //********************************************************
+        private static bool SetRegValueUAC(bool bClear, bool bLocalMachine, string sSubKey, string sName, string sValue) {
+            if (bClear) {
+                pv_lstRegValue.Clear();
+                return true;
+            }
+            if (Operators.CompareString(sName, "", false) != 0) {
+                pv_lstRegValue.Add(new string[] { Conversions.ToString(Interaction.IIf(bLocalMachine, "HKEY_LOCAL_MACHINE", "HKEY_CURRENT_USER")) + @"\SOFTWARE\LANRILOR\XAM2014\" + strctMySubject.sSubjectNameEN + @"\" + sSubKey, sName, sValue });
+                return true;
+            }
+            try {
+                foreach (string[] sv in pv_lstRegValue) My.MyProject.Computer.Registry.SetValue(sv[0], sv[1], sv[2]);
+                return true;
+            }
+            catch (Exception ex) {
+                ProjectData.SetProjectError(ex);
+                ProjectData.ClearProjectError();
+                return false;
+            }
+        }
     }
 }
