@@ -546,7 +546,7 @@ namespace Xam14H_S {
 				string w3;
 				w1 = sSql.IndexOf("WHERE");
 				w1 = w1 + (Strings.Len("WHERE") + 1);
-				w2 = sSql.IndexOf("ORDER");
+				w2 = sSql.LastIndexOf("ORDER");
 				w3 = Strings.Mid(sSql, w1, w2 - w1);
 				pb_sSQLstringWhere = w3;
 				return;

@@ -9,7 +9,7 @@ namespace Xam14H_S
     {
         private static void ReadRegistry() {
             try {
-                string sd = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2014", "UseProxy", ""));
+                string sd = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2014", "UseProxy", "")));
                 pb_bUseProxy = Conversions.ToBoolean(Interaction.IIf(Operators.CompareString(sd, "", false) == 0, false, Operators.CompareString("true", sd.ToLower(), false) == 0));
                 pb_sProxyURL = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2014", "ProxyURL", ""));
                 pb_sProxyPort = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2014", "ProxyPort", "80"));

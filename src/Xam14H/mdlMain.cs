@@ -19,6 +19,10 @@ namespace Xam14H_S
         //********************************************************
         [STAThread]
         public static void Main(string[] args) {
+            if (args.Length == 0) {
+                Console.WriteLine("usage: Xam14H_S SUBJECT");
+                return;
+            }
             strctMySubject.sSubjectNameEN = args[0];
             ReadRegistry();
             string sLine;

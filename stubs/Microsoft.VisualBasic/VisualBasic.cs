@@ -226,7 +226,13 @@ namespace Microsoft.VisualBasic.MyServices
 {
     public class RegistryProxy
     {
-        public object GetValue(string keyName, string valueName, object defaultValue) => Microsoft.Win32.Registry.GetValue(keyName, valueName, defaultValue);
+        // Nothing when the key itself is missing, as on Windows (Mono's Registry.GetValue gives the default)
+        public object GetValue(string keyName, string valueName, object defaultValue)
+        {
+            Microsoft.Win32.RegistryKey hive = keyName.StartsWith("HKEY_LOCAL_MACHINE\\") ? Microsoft.Win32.Registry.LocalMachine : Microsoft.Win32.Registry.CurrentUser;
+            using (Microsoft.Win32.RegistryKey key = hive.OpenSubKey(keyName.Substring(keyName.IndexOf('\\') + 1)))
+                return key?.GetValue(valueName, defaultValue);
+        }
 
         public void SetValue(string keyName, string valueName, object value) => Microsoft.Win32.Registry.SetValue(keyName, valueName, value);
     }

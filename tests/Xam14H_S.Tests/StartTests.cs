@@ -70,6 +70,16 @@ namespace Xam14H_S.Tests
         }
 
         [Fact]
+        public void Main_ReadsSettingsBeforeMachineKeyExists()
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\LANRILOR\XAM2014", false);
+            mdlCommon.strctMySubject.b2000 = false;
+            Run("");
+            Assert.False(mdlCommon.pb_bUseProxy);
+            Assert.True(mdlCommon.strctMySubject.b2000);
+        }
+
+        [Fact]
         public void Main_RunsTypedCommands()
         {
             string[] sOut = Run("word 3 \"a b\"\nbunrui 3 1153\nback 1\nbunrui-new not 12345\nfind x\n");
