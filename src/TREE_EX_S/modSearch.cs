@@ -51,7 +51,7 @@ namespace Xam14H_S {
 				{
 					case 1:
 						//*** ４桁サーチ
-						if ((string) Strings.Right(sCode[ii], 4 - icutL1) == str1100R)
+						if (Strings.Right(sCode[ii], 4 - icutL1) == str1100R)
 						{
 							pb_sSQLstringWhere = pb_sSQLstringWhere + "(" +
 							                     "  (NOT ISNULL(MainIndex.Bunrui1))" +
@@ -85,7 +85,7 @@ namespace Xam14H_S {
 						break;
 					case 2:
 						//*** ２桁サーチ
-						if ((string) Strings.Right(sCode[ii], 4 - icutL2) == strFFr)
+						if (Strings.Right(sCode[ii], 4 - icutL2) == strFFr)
 						{
 							pb_sSQLstringWhere = pb_sSQLstringWhere + "(" +
 							                     "  (NOT ISNULL(MainIndex.Bunrui1))" +
@@ -206,7 +206,7 @@ namespace Xam14H_S {
 			for (int ii = a0; ii <= b0; ii++)
 			{
 				//***　大分類
-				if ((string) Strings.Right(sCode[ii], 4) == "0000")
+				if (Strings.Right(sCode[ii], 4) == "0000")
 				{
 					pb_sSQLstringWhere = pb_sSQLstringWhere + "(" +
 					                     "  (NOT ISNULL(MainIndex.nBunrui1))" +
@@ -234,7 +234,7 @@ namespace Xam14H_S {
 					                     "AND LEFT(MainIndex.nBunrui8,1)=" + Strings.Left(sCode[ii], 1) + ")";
 					//***　中分類
 				}
-				else if ((string) Strings.Right(sCode[ii], 3) == "000")
+				else if (Strings.Right(sCode[ii], 3) == "000")
 				{
 					pb_sSQLstringWhere = pb_sSQLstringWhere + "(" +
 					                     "  (NOT ISNULL(MainIndex.nBunrui1))" +
@@ -262,7 +262,7 @@ namespace Xam14H_S {
 					                     "AND LEFT(MainIndex.nBunrui8,2)=" + Strings.Left(sCode[ii], 2) + ")";
 					//***　小分類
 				}
-				else if ((string) Strings.Right(sCode[ii], 2) == "00")
+				else if (Strings.Right(sCode[ii], 2) == "00")
 				{
 					pb_sSQLstringWhere = pb_sSQLstringWhere + "(" +
 					                     "  (NOT ISNULL(MainIndex.nBunrui1))" +
@@ -290,7 +290,7 @@ namespace Xam14H_S {
 					                     "AND LEFT(MainIndex.nBunrui8,3)=" + Strings.Left(sCode[ii], 3) + ")";
 					//***　細目
 				}
-				else if ((string) Strings.Right(sCode[ii], 1) == "0")
+				else if (Strings.Right(sCode[ii], 1) == "0")
 				{
 					pb_sSQLstringWhere = pb_sSQLstringWhere + "(" +
 					                     "  (NOT ISNULL(MainIndex.nBunrui1))" +
@@ -525,7 +525,7 @@ namespace Xam14H_S {
 		{
 			//*** 生成されたSQL文を保存
 			pb_iSQLHistoryCount = pb_iSearchTreeIndex + 1;
-			pb_sSQLHistory = (string[]) Utils.CopyArray((Array) pb_sSQLHistory, new string[pb_iSQLHistoryCount + 1]);
+			pb_sSQLHistory = (string[]) Utils.CopyArray(pb_sSQLHistory, new string[pb_iSQLHistoryCount + 1]);
 			pb_sSQLHistory[pb_iSQLHistoryCount] = pb_sSQLstring;
 		}
 		
