@@ -43,9 +43,7 @@ namespace Xam14H_S {
 			}
 			
 			
-			int a0 = Information.LBound(sCode, 1);
-			int b0 = Information.UBound(sCode, 1);
-			for (int ii = a0; ii <= b0; ii++)
+			for (int ii = Information.LBound(sCode, 1); ii <= Information.UBound(sCode, 1); ii++)
 			{
 				switch (iCase)
 				{
@@ -201,9 +199,7 @@ namespace Xam14H_S {
 				pb_sSQLstringWhere += "("; // SW括弧始め
 			}
 			
-			int a0 = Information.LBound(sCode, 1);
-			int b0 = Information.UBound(sCode, 1);
-			for (int ii = a0; ii <= b0; ii++)
+			for (int ii = Information.LBound(sCode, 1); ii <= Information.UBound(sCode, 1); ii++)
 			{
 				//***　大分類
 				if (Strings.Right(sCode[ii], 4) == "0000")
@@ -446,11 +442,10 @@ namespace Xam14H_S {
 						if (1 < words.Length)
 						{
 							pb_sSQLstringWhere += "(";
-							int a2;
 							//*** スペースで区切って AND 条件で繋げる
-							for (a2 = Information.LBound(words, 1); a2 <= Information.UBound(words, 1) - 1; a2 = a2 + 1)
+							for (int ii = Information.LBound(words, 1); ii <= Information.UBound(words, 1) - 1; ii++)
 							{
-								pb_sSQLstringWhere = pb_sSQLstringWhere + "MainIndex.ExamText LIKE '%" + words[a2] + "%' AND ";
+								pb_sSQLstringWhere = pb_sSQLstringWhere + "MainIndex.ExamText LIKE '%" + words[ii] + "%' AND ";
 							}
 							pb_sSQLstringWhere = pb_sSQLstringWhere + "MainIndex.ExamText LIKE '%" + words[words.Length - 1] + "%'" + ")";
 						} else {
@@ -543,12 +538,10 @@ namespace Xam14H_S {
 			try
 			{
 				int w1, w2;
-				string w3;
 				w1 = sSql.IndexOf("WHERE");
 				w1 = w1 + (Strings.Len("WHERE") + 1);
 				w2 = sSql.LastIndexOf("ORDER");
-				w3 = Strings.Mid(sSql, w1, w2 - w1);
-				pb_sSQLstringWhere = w3;
+				pb_sSQLstringWhere = Strings.Mid(sSql, w1, w2 - w1);
 				return;
 			}
 			catch (Exception w_e)
