@@ -372,12 +372,12 @@ namespace Xam14H_S {
 			}
 			
 			//*** 文中検索かどうか
-			bool b_flg;
+			bool bPhrase;
 			if (Strings.Len(sFreeWord) > 1 & "\"" == Strings.Left(sFreeWord, 1) & "\"" ==  Strings.Right(sFreeWord, 1)) {
-				b_flg = true;
+				bPhrase = true;
 				sFreeWord = sFreeWord.Substring(1, sFreeWord.Length - 2);
 			} else {
-				b_flg = false;
+				bPhrase = false;
 			}
 			
 			//*** SQLで使用できない'を'’'に変換
@@ -435,7 +435,7 @@ namespace Xam14H_S {
 					break;
 					//*** 出題文
 				case 3:
-					if (b_flg) {
+					if (bPhrase) {
 						pb_sSQLstringWhere = pb_sSQLstringWhere + "MainIndex.ExamText LIKE '%" + sFreeWord + "%'";
 					} else {
 						string[] words = Strings.Split(sFreeWord, " ", 5, CompareMethod.Text);
@@ -537,16 +537,16 @@ namespace Xam14H_S {
 		{
 			try
 			{
-				int w1, w2;
-				w1 = sSql.IndexOf("WHERE");
-				w1 = w1 + (Strings.Len("WHERE") + 1);
-				w2 = sSql.LastIndexOf("ORDER");
-				pb_sSQLstringWhere = Strings.Mid(sSql, w1, w2 - w1);
+				int iStart, iOrder;
+				iStart = sSql.IndexOf("WHERE");
+				iStart = iStart + (Strings.Len("WHERE") + 1);
+				iOrder = sSql.LastIndexOf("ORDER");
+				pb_sSQLstringWhere = Strings.Mid(sSql, iStart, iOrder - iStart);
 				return;
 			}
-			catch (Exception w_e)
+			catch (Exception ex)
 			{
-				ProjectData.SetProjectError(w_e);
+				ProjectData.SetProjectError(ex);
 				MessageBox.Show("(SetWhereHistory)エラー番号：" + Conversions.ToString(Information.Err().Number) + "\r\n" + Information.Err().Description, MSGTTL_ERR);
 				ProjectData.ClearProjectError();
 			}
