@@ -492,8 +492,6 @@ namespace Xam14H_S {
 			                " WHERE " + pb_sSQLstringWhere + " ORDER BY MainIndex.FileID";
 		}
 		
-		//************************************************************
-		//*** 工程４
 		//********************************************************
 		//【Method  Name】RollbackSQLHistory
 		//【Overview   】SQLの履歴サーチ
